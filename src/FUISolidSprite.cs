@@ -1,0 +1,4 @@
+// A sprite of one solid colour.
+public class FUISolidSprite : FUISpriteBase
+{
+}

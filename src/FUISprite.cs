@@ -1,0 +1,4 @@
+// A sprite drawn from the atlas.
+public class FUISprite : FUISpriteBase
+{
+}

@@ -685,23 +685,20 @@ public class CGameScreen : CBaseScreen
             {
                 CAudioManager.PlayWrong();
                 // Wrong answer: letters flash red and can't be tapped for 0.5 s, then they are
-                // editable again.
+                // editable again. The locked letters are the ones exposed by a hint or an ad.
+                List<CGuessLetterGUI> exposed = _Letters.FindAll(letter => !letter.GetComponent<Collider2D>().enabled);
                 SetLetters(Color.red, false);
                 _GameLogic._Animator.Wiggle(_Icon);
                 
                 yield return new WaitForSeconds(0.5f);
 
                 SetLetters(Color.white, true);
-                // Letters exposed by the hint must keep their icon colour and stay locked after
-                // the red flash resets all slots.
-                if (_GameLogic._Player._LettersExposed)
+                // Exposed letters must keep their icon colour and stay locked after the red flash
+                // resets all slots.
+                foreach (CGuessLetterGUI letter in exposed)
                 {
-                    int index = GetFirstLetterIndexAfterArticle();
-                    _Letters[index]._Letter.color = _currentScheme._Icon;
-                    _Letters[index].GetComponent<Collider2D>().enabled = false;
-                    index = _Letters.Count - 1;
-                    _Letters[index]._Letter.color = _currentScheme._Icon;
-                    _Letters[index].GetComponent<Collider2D>().enabled = false;
+                    letter._Letter.color = _currentScheme._Icon;
+                    letter.GetComponent<Collider2D>().enabled = false;
                 }
                 // On the third wrong full guess of the current level, the hint button is
                 // highlighted and the count starts again.
@@ -1894,14 +1891,16 @@ public class CGameScreen : CBaseScreen
     //HINTS SECTION
     public void HintExpose()
     {
-        // Exposes the lowest and highest unset slots, then checks whether that completes the
-        // answer.
-        ExposeLetter(_UnsetLetters[0]);
-        ExposeLetter(_UnsetLetters[_UnsetLetters.Count - 1]);
+        // Exposes the lowest and highest unset slots, if any; ExposeLetter checks whether that
+        // completes the answer. The hint is recorded first, as a win clears it for the next level.
         _GameLogic._Player._LettersExposed = true;
-        if (CheckSolution())
+        if (_UnsetLetters.Count > 0)
         {
-            OnCorrect();
+            ExposeLetter(_UnsetLetters[0]);
+        }
+        if (_UnsetLetters.Count > 0)
+        {
+            ExposeLetter(_UnsetLetters[_UnsetLetters.Count - 1]);
         }
     }
 
@@ -1970,7 +1969,8 @@ public class CGameScreen : CBaseScreen
             }
         }
 
-        if (_UnsetLetters.Count == 0)
+        // A full answer wins only when it is right.
+        if (_UnsetLetters.Count == 0 && CheckSolution())
         {
             OnCorrect();
         }

@@ -175,4 +175,37 @@ public class PlayTests
         Assert.True(logic._Animator.attractRun);
         Assert.Equal(1, HZInterstitialAd.shown);
     }
+
+    [Fact]
+    public void AnAnswerCompletedByExposingWinsOnlyWhenRightAndItsExposedLettersStayLocked()
+    {
+        CGameLogic logic = Play.AtLevel(2, ",\"_RandomKeys\":[7,8,9,10,11,12,13,14,15,16,17,18,19],\"_KeyboardLabels\":[\"C\",\"I\",\"N\",\"A\",\"T\",\"I\",\"T\",\"B\",\"D\",\"E\",\"F\",\"G\",\"H\",\"J\",\"K\",\"L\",\"M\",\"O\",\"P\",\"Q\"]");
+        Play.Type(logic, "BDEFG");
+        Play.Tap(logic._GameScreen._UseHintButton);
+        Play.Tap(logic._HintsScreen._ExposeButton);
+        Assert.Equal("BDEFGIC", Play.Shown(logic));
+        Assert.False(logic._GameScreen._NextPanel.activeSelf);
+
+        Play.Tap(Play.Slots(logic)[0]);
+        Play.Type(logic, "T");
+        Play.Run(0.5f);
+        Assert.True(EngineHost.CanTap(Play.Slots(logic)[4].gameObject));
+        Assert.False(EngineHost.CanTap(Play.Slots(logic)[5].gameObject));
+        Assert.False(EngineHost.CanTap(Play.Slots(logic)[6].gameObject));
+    }
+
+    [Fact]
+    public void ExposingTheLastLettersWinsOnceAndTheHintStaysOnItsLevel()
+    {
+        CGameLogic logic = Play.AtLevel(2);
+        Play.Type(logic, "TITAN");
+        Play.Tap(logic._GameScreen._UseHintButton);
+        Play.Tap(logic._HintsScreen._ExposeButton, 3);
+        Assert.Equal(3, logic._Player._Progress);
+        Assert.Equal("10", logic._GameScreen._CoinsLabel.text);
+
+        Play.Tap(logic._GameScreen._NextButton, 1);
+        Assert.Equal("A____T________", Play.Shown(logic));
+        Assert.True(logic._HintsScreen._ExposeButton.enabled);
+    }
 }

@@ -69,7 +69,7 @@ namespace UnityEngine
         {
             BoxCollider2D box = target.GetComponent<BoxCollider2D>();
             if (!target.activeInHierarchy || box == null || !box.enabled) return false;
-            Vector3 point = target.transform.position + new Vector3(box.offset.x, box.offset.y, 0);
+            Vector3 point = Center(box);
             if (point.x < 0 || point.x > 640 || point.y > 0 || point.y < -640 / Camera.main.aspect) return false;
             return !objects.Any(o => o != target && o.activeInHierarchy && Covers(o, point));
         }
@@ -92,9 +92,14 @@ namespace UnityEngine
         private static bool Covers(GameObject other, Vector3 point)
         {
             BoxCollider2D box = other.GetComponent<BoxCollider2D>();
-            Vector3 center = other.transform.position + new Vector3(box == null ? 0 : box.offset.x, box == null ? 0 : box.offset.y, 0);
-            return box != null && box.enabled && center.z < point.z
-                && Math.Abs(point.x - center.x) <= box.size.x / 2 && Math.Abs(point.y - center.y) <= box.size.y / 2;
+            if (box == null || !box.enabled) return false;
+            Vector3 center = Center(box);
+            return center.z < point.z && Math.Abs(point.x - center.x) <= box.size.x / 2 && Math.Abs(point.y - center.y) <= box.size.y / 2;
+        }
+
+        private static Vector3 Center(BoxCollider2D box)
+        {
+            return box.transform.position + new Vector3(box.offset.x, box.offset.y, 0);
         }
 
         private static List<MonoBehaviour> Live()

@@ -38,7 +38,7 @@ namespace UnityEngine
             loading = true;
             build();
             loading = false;
-            objects.ToList().ForEach(Awake);
+            objects.Where(o => o.transform.parent == null).ToList().ForEach(Awake);
         }
 
         public static void Run(float seconds)

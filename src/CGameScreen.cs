@@ -592,7 +592,8 @@ public class CGameScreen : CBaseScreen
             letter._Letter.color = letterDefaultColor;
             letter._Letter.gameObject.SetActive(false);
             letter._Dot.SetActive(true);
-            letter.GetComponent<Collider2D>().enabled = true;
+            // An empty slot can't be tapped; a key press enables it when it is filled.
+            letter.GetComponent<Collider2D>().enabled = false;
 
             if(letter._Key != null)
             {
@@ -1652,8 +1653,8 @@ public class CGameScreen : CBaseScreen
     /// <summary>
     /// This returns how many leading words fit in a row of the given length, counting a space after
     /// each word while there is room. For {"THE","BIG","DOG"} and 10: 4, then 8, then DOG needs 11,
-    /// so it returns 2. It returns 0 when the first word is not shorter than the row, or when all
-    /// words fit.
+    /// so it returns 2. It returns 0 when the first word is not shorter than the row, and the count
+    /// of all words when they all fit.
     /// </summary>
     private int GetRowWordCount(string[] words, int length)
     {
@@ -1692,8 +1693,8 @@ public class CGameScreen : CBaseScreen
                 return wordCount;
             }
         }
-        //Something went wrong.
-        return 0;
+        //All words fit.
+        return wordCount;
     }
 
     public void CenterRow(FUIEditorGrid row, int length)
@@ -1909,7 +1910,7 @@ public class CGameScreen : CBaseScreen
         int firstLetterIndex = 0;
         // The return value is a slot index, and slots do not include spaces. "The ..." gives 3 and
         // "A ..." gives 1, which is the first letter after the article.
-        if(currentLevel.Name.ToLower().StartsWith("the"))
+        if(currentLevel.Name.ToLower().StartsWith("the "))
         {
             firstLetterIndex = 3;
         }
@@ -2158,10 +2159,13 @@ public class CGameScreen : CBaseScreen
         {
 			_GameLogic._HeyZapIncentiveAd.showRewardAd();
         }
-        // A rewarded ad exposes one random unset slot. This happens right after the ad is started,
-        // without waiting for it to finish.
+        // A rewarded ad exposes one random unset slot, if any. This happens right after the ad is
+        // started, without waiting for it to finish.
         int randomLetterIndex=UnityEngine.Random.Range(0,_UnsetLetters.Count);
-		ExposeLetter(_UnsetLetters[randomLetterIndex]);
+		if (_UnsetLetters.Count > 0)
+		{
+			ExposeLetter(_UnsetLetters[randomLetterIndex]);
+		}
         incentiveAdCount++;
     }
 }

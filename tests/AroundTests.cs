@@ -24,6 +24,7 @@ public class AroundTests
         Assert.Equal("TITANIC", Play.Shown(logic));
         Play.Tap(screen._Eye);
         Assert.Equal("_______", Play.Shown(logic));
+        Assert.False(EngineHost.CanTap(Play.Slots(logic)[0].gameObject));
         Play.Tap(screen._Eye);
         Assert.Equal("TITANIC", Play.Shown(logic));
         Play.Tap(screen._Eye);

@@ -5,6 +5,9 @@ using Xunit;
 // Playing a level: guessing, winning, Next, restart, hints, idle and pause.
 public class PlayTests
 {
+    // Level 2's saved keyboard: TITANIC's letters, then decoys.
+    private const string Keyboard = ",\"_RandomKeys\":[7,8,9,10,11,12,13,14,15,16,17,18,19],\"_KeyboardLabels\":[\"C\",\"I\",\"N\",\"A\",\"T\",\"I\",\"T\",\"B\",\"D\",\"E\",\"F\",\"G\",\"H\",\"J\",\"K\",\"L\",\"M\",\"O\",\"P\",\"Q\"]";
+
     [Fact]
     public void KeysFillTheLowestEmptySlotAndTheThirdWrongGuessAttractsTheHint()
     {
@@ -149,7 +152,7 @@ public class PlayTests
     [Fact]
     public void TheRewardedAdExposesOneSlotAndTheHintAttractsAfterTwentySeconds()
     {
-        CGameLogic logic = Play.AtLevel(2);
+        CGameLogic logic = Play.AtLevel(2, Keyboard);
         Play.Tap(logic._GameScreen._AskFacebookButton);
         Assert.Equal(1, logic._HeyZapIncentiveAd._RewardAdsShown);
         Assert.Equal(6, Play.Shown(logic).Count(c => c == '_'));
@@ -157,6 +160,10 @@ public class PlayTests
         Assert.False(logic._Animator.attractRun);
         Play.Run(2);
         Assert.True(logic._Animator.attractRun);
+        // With every slot filled by a wrong guess, an ad has nothing to expose.
+        Play.Type(logic, "BDEFGH");
+        Play.Tap(logic._GameScreen._AskFacebookButton);
+        Assert.Equal(2, logic._HeyZapIncentiveAd._RewardAdsShown);
     }
 
     [Fact]
@@ -179,7 +186,7 @@ public class PlayTests
     [Fact]
     public void AnAnswerCompletedByExposingWinsOnlyWhenRightAndItsExposedLettersStayLocked()
     {
-        CGameLogic logic = Play.AtLevel(2, ",\"_RandomKeys\":[7,8,9,10,11,12,13,14,15,16,17,18,19],\"_KeyboardLabels\":[\"C\",\"I\",\"N\",\"A\",\"T\",\"I\",\"T\",\"B\",\"D\",\"E\",\"F\",\"G\",\"H\",\"J\",\"K\",\"L\",\"M\",\"O\",\"P\",\"Q\"]");
+        CGameLogic logic = Play.AtLevel(2, Keyboard);
         Play.Type(logic, "BDEFG");
         Play.Tap(logic._GameScreen._UseHintButton);
         Play.Tap(logic._HintsScreen._ExposeButton);
@@ -195,10 +202,10 @@ public class PlayTests
     }
 
     [Fact]
-    public void ExposingTheLastLettersWinsOnceAndTheHintStaysOnItsLevel()
+    public void ExposingTheLastEmptySlotWinsOnceAndTheHintStaysOnItsLevel()
     {
         CGameLogic logic = Play.AtLevel(2);
-        Play.Type(logic, "TITAN");
+        Play.Type(logic, "TITANI");
         Play.Tap(logic._GameScreen._UseHintButton);
         Play.Tap(logic._HintsScreen._ExposeButton, 3);
         Assert.Equal(3, logic._Player._Progress);

@@ -82,7 +82,7 @@ public class CAnimator : MonoBehaviour
     }
 
     // Calls step with the share of the time gone, each frame while running() holds, and with 1 at the end.
-    private static IEnumerator Animate(float time, Func<bool> running, Action<float> step, Action done = null)
+    internal static IEnumerator Animate(float time, Func<bool> running, Action<float> step, Action done = null)
     {
         float start = Time.time;
         while (Time.time - start < time && running())

@@ -113,12 +113,6 @@ public class CGameLogic : MonoBehaviour
     {
         Transform screen = _GameScreen.transform;
         float from = screen.localPosition.y;
-        float start = Time.time;
-        while (Time.time - start < _FoldTime)
-        {
-            screen.localPosition = CUtils.WithY(screen.localPosition, from + (y - from) * (Time.time - start) / _FoldTime);
-            yield return null;
-        }
-        screen.localPosition = CUtils.WithY(screen.localPosition, y);
+        return CAnimator.Animate(_FoldTime, () => true, t => screen.localPosition = CUtils.WithY(screen.localPosition, from + (y - from) * t));
     }
 }

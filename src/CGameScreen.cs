@@ -172,10 +172,10 @@ public class CGameScreen : CBaseScreen
         Vungle.init("YOUR_VUNGLE_APP_ID", "Test_iOS", "Test_Windows");
 
         // These four status-bar controls are flipped to the opposite horizontal side.
-        MirrorStaturBarElement(_ThumbsButton.gameObject);
-        MirrorStaturBarElement(_Eye.gameObject);
-        MirrorStaturBarElement(_Menu.gameObject);
-        MirrorStaturBarElement(_MenuBack.gameObject);
+        MirrorStatusBarElement(_ThumbsButton.gameObject);
+        MirrorStatusBarElement(_Eye.gameObject);
+        MirrorStatusBarElement(_Menu.gameObject);
+        MirrorStatusBarElement(_MenuBack.gameObject);
     }
 
     void Start()
@@ -183,7 +183,7 @@ public class CGameScreen : CBaseScreen
         _GameLogic._HeyZapIncentiveAd.init();
     }
 
-    private void MirrorStaturBarElement(GameObject element)
+    private void MirrorStatusBarElement(GameObject element)
 	{
         // x becomes 640 - x. For example, an element at x = 40 moves to x = 600.
         element.transform.localPosition = CUtils.WithX(element.gameObject.transform.localPosition, 640-element.gameObject.transform.localPosition.x);

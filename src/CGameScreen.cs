@@ -1799,17 +1799,17 @@ public class CGameScreen : CBaseScreen
     public void SetKeyboard(string name)
     {
         // Grab letters only...
-        String nameJunk = Regex.Replace(name, @"\W+", String.Empty);
+        String nameLetters = Regex.Replace(name, @"\W+", String.Empty);
         // The keyboard works with 20 keys. The answer's letters fill the first slots, random A-Z
         // decoys fill the rest, and all of them are spread over shuffled key positions. An answer
         // of more than 20 letters does not fit the 20-slot buffer.
-        char[] testName = new char[20];
-        nameJunk.ToCharArray().CopyTo(testName, 0);
+        char[] keyLabels = new char[20];
+        nameLetters.ToCharArray().CopyTo(keyLabels, 0);
         System.Random rand = new System.Random();
-        for (int i = nameJunk.Length; i < _Keyboard.Length; i++)
+        for (int i = nameLetters.Length; i < _Keyboard.Length; i++)
         {
-            int integer = rand.Next(0, 26);
-            testName[i] = (char)((int)'A' + integer);
+            int letterOffset = rand.Next(0, 26);
+            keyLabels[i] = (char)((int)'A' + letterOffset);
         }
 
         int[] randomOrder = new int[20];
@@ -1823,10 +1823,10 @@ public class CGameScreen : CBaseScreen
         for (int z = 0; z < _Keyboard.Length; z++)
         {
             _Keyboard[randomOrder[z]].gameObject.SetActive(true);
-            _Keyboard[randomOrder[z]]._Label.text = testName[z].ToString();
+            _Keyboard[randomOrder[z]]._Label.text = keyLabels[z].ToString();
             // Keys beyond the answer's letters are the decoys that the remove-letters hint takes
             // away.
-            if (z >= nameJunk.Length)
+            if (z >= nameLetters.Length)
             {
                 randomKeys.Add(_Keyboard[randomOrder[z]]);
             }
@@ -2123,13 +2123,13 @@ public class CGameScreen : CBaseScreen
         // The saved labels must contain every answer letter, each used at most once. Duplicate
         // letters need duplicate keys.
         List<string> keyboardLabels = new List<string>(_GameLogic._Player._KeyboardLabels);
-        String nameJunk = Regex.Replace(name, @"\W+", String.Empty);
-        for (int i = 0; i < nameJunk.Length; i++)
+        String nameLetters = Regex.Replace(name, @"\W+", String.Empty);
+        for (int i = 0; i < nameLetters.Length; i++)
         {
             bool done = false;
             foreach (var key in keyboardLabels)
             {
-                if (nameJunk[i].ToString().Equals(key))
+                if (nameLetters[i].ToString().Equals(key))
                 {
                     keyboardLabels.Remove(key);
                     done = true;

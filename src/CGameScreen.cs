@@ -428,8 +428,7 @@ public class CGameScreen : CBaseScreen
     private void OnAskFacebookDialog(CEvent e)
     {
         (e.dispatcher as WP8Dialog).removeEventListener("complete", OnAskFacebookDialog);
-        string result = e.data.ToString();
-        if (result.Equals("YES"))
+        if (e.data.ToString().Equals("YES"))
         {
             AskFacebook();
         }
@@ -1273,7 +1272,7 @@ public class CGameScreen : CBaseScreen
             // The saved keyboard is reused only for the current level, and only if it still holds
             // every letter of the answer. Otherwise a new keyboard is made and, for the current
             // level, saved.
-            if (lvlNumber == _GameLogic._Player._Progress && _GameLogic._Player._KeyboardLabels.IsNullOrEmpty() == false
+            if (lvlNumber == _GameLogic._Player._Progress && !_GameLogic._Player._KeyboardLabels.IsNullOrEmpty()
                 && (labelsChecked || KeyboardLabelsValid(level.Name.ToUpper())))
             {
                 RestoreKeyboard();
@@ -1725,7 +1724,7 @@ public class CGameScreen : CBaseScreen
             CGuessLetterGUI letterWidget = CUtils.InstantiateIndexedChild<CGuessLetterGUI>(row.transform, _LetterPrefab, i, "Letter");
             if(!standardLayout)
             {
-                (letterWidget.GetComponent<Collider2D>() as BoxCollider2D).size = new Vector2(row._CellWidth, 80);
+                letterWidget.GetComponent<BoxCollider2D>().size = new Vector2(row._CellWidth, 80);
             }
 
             if (words[curr].Length > currWordIndex)
@@ -1809,7 +1808,7 @@ public class CGameScreen : CBaseScreen
         for (int i = nameLetters.Length; i < _Keyboard.Length; i++)
         {
             int letterOffset = rand.Next(0, 26);
-            keyLabels[i] = (char)((int)'A' + letterOffset);
+            keyLabels[i] = (char)('A' + letterOffset);
         }
 
         int[] randomOrder = new int[20];
@@ -1942,7 +1941,7 @@ public class CGameScreen : CBaseScreen
         // slots.
         foreach (var key in _Keyboard)
         {
-            if (key._Label.text.Equals(letter._CorrectLetter) && key.gameObject.activeSelf == true)
+            if (key._Label.text.Equals(letter._CorrectLetter) && key.gameObject.activeSelf)
             {
                 key.gameObject.SetActive(false);
                 keyFound = true;
@@ -1990,9 +1989,8 @@ public class CGameScreen : CBaseScreen
         // Each decoy is hidden if still on the keyboard. If it was already used, a non-decoy key
         // with the same label is hidden instead, or else the slot it filled is cleared. The
         // removed indices are saved for restore.
-        int removedKeyCount = randomKeys.Count;
         _GameLogic._Player._RemovedKeyIndices = new List<int>();
-        for (int i = 0; i < removedKeyCount; i++)
+        for (int i = 0; i < randomKeys.Count; i++)
         {
             if (randomKeys[i].gameObject.activeSelf)
             {
@@ -2001,7 +1999,7 @@ public class CGameScreen : CBaseScreen
             }
             else
             {
-                Boolean labelFound = false;
+                bool labelFound = false;
                 foreach (CKeyboardLetterGUI key in _Keyboard)
                 {
                     if (key._Label.text.Equals(randomKeys[i]._Label.text) && key.gameObject.activeSelf && !randomKeys.Contains(key))
@@ -2081,7 +2079,7 @@ public class CGameScreen : CBaseScreen
         {
             foreach (CKeyboardLetterGUI key in _Keyboard)
             {
-                if (key._Label.text.Equals(letter._CorrectLetter) && key.gameObject.activeSelf == true)
+                if (key._Label.text.Equals(letter._CorrectLetter) && key.gameObject.activeSelf)
                 {
 					OnKeyboardPress(key);
                     break;

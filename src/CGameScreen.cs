@@ -135,15 +135,15 @@ public class CGameScreen : CBaseScreen
         float MENU_TOP_OFFSET = 60;
         float MENU_BOTTOM_OFFSET = 257;
         float ICON_W = 480;
-        float GAME_SCREEN_W = (640 / Camera.main.aspect);
-        float MAIN_INTERVAL = GAME_SCREEN_W - MENU_TOP_OFFSET - MENU_BOTTOM_OFFSET;
+        float GAME_SCREEN_H = (640 / Camera.main.aspect);
+        float MAIN_INTERVAL = GAME_SCREEN_H - MENU_TOP_OFFSET - MENU_BOTTOM_OFFSET;
 
         // Any extra space, i.e when you have a long phone
-        float EXTRA = Mathf.Max(0, GAME_SCREEN_W - 1136);
+        float EXTRA = Mathf.Max(0, GAME_SCREEN_H - 1136);
 
         // Now position icon to taste, denoting offset from top
         float icon_top = (int) (MENU_TOP_OFFSET + (0.41f * MAIN_INTERVAL));
-        // Positions are in a 640-unit-wide space, so GAME_SCREEN_W is the screen height in those
+        // Positions are in a 640-unit-wide space, so GAME_SCREEN_H is the screen height in those
         // units. At aspect 0.5625 it is about 1137.8, MAIN_INTERVAL is about 820.8 and icon_top is
         // (int)(60 + 336.5) = 396.
         _IconLayout.transform.localPosition = CUtils.WithY(_IconLayout.transform.localPosition, -icon_top);
@@ -155,7 +155,7 @@ public class CGameScreen : CBaseScreen
         _TypeLayout.transform.localPosition = CUtils.WithY(_TypeLayout.transform.localPosition, - type);
 
         // And finally position guess from bottom
-        float guess = Mathf.Min(GAME_SCREEN_W - MENU_BOTTOM_OFFSET - 95, icon_top + (ICON_W * 5 / 8) + (int) (_LettersLayoutMultiplier * EXTRA));
+        float guess = Mathf.Min(GAME_SCREEN_H - MENU_BOTTOM_OFFSET - 95, icon_top + (ICON_W * 5 / 8) + (int) (_LettersLayoutMultiplier * EXTRA));
         _LettersLayout.transform.localPosition = CUtils.WithY(_LettersLayout.transform.localPosition, - guess);
 
         // The unlock form has its own layout, so it is refreshed after this screen's anchors move.

@@ -1427,9 +1427,9 @@ public class CGameScreen : CBaseScreen
         base.SetColorScheme(scheme);
         background.ChangeColor(scheme._Primary);
         
-        FUIPlane iconMaterial = _Icon.GetComponent<FUIPlane>();
-        iconMaterial._Color = scheme._Icon;
-        iconMaterial.CreateMesh();
+        FUIPlane iconPlane = _Icon.GetComponent<FUIPlane>();
+        iconPlane._Color = scheme._Icon;
+        iconPlane.CreateMesh();
 
         _AskFacebookLabel.color = scheme._Primary;
         _UseHintLabel.color = scheme._Primary;
@@ -1514,12 +1514,12 @@ public class CGameScreen : CBaseScreen
             _LetterGridFirstRow._Columns = 10;
             _LetterGridSecondRow._Columns = 10;
 
-            int rowTwoCount = words.Length - 1;
-            int rowTwoLength = 1;
+            int rowOneCount = words.Length - 1;
+            int rowTwoCount = 1;
             
 
-            string[] subWords1 = words.SubArray(0, rowTwoCount);
-            string[] subWords2 = words.SubArray(rowTwoCount, rowTwoLength);
+            string[] subWords1 = words.SubArray(0, rowOneCount);
+            string[] subWords2 = words.SubArray(rowOneCount, rowTwoCount);
 
 
             // If the surname does not fit 10 cells, both rows switch to 14 narrow cells and the
@@ -1531,10 +1531,10 @@ public class CGameScreen : CBaseScreen
                 _LetterGridFirstRow._Columns = 14;
                 _LetterGridSecondRow._Columns = 14;
 
-                rowTwoCount = GetRowWordCount(words, 14);
-                rowTwoLength = words.Length - rowTwoCount;
-                subWords1 = words.SubArray(0, rowTwoCount);
-                subWords2 = words.SubArray(rowTwoCount, rowTwoLength);
+                rowOneCount = GetRowWordCount(words, 14);
+                rowTwoCount = words.Length - rowOneCount;
+                subWords1 = words.SubArray(0, rowOneCount);
+                subWords2 = words.SubArray(rowOneCount, rowTwoCount);
 
                 SetupRow(_LetterGridFirstRow, _LettersFirstRow, subWords1, false, true);
                 SetupRow(_LetterGridSecondRow, _LettersSecondRow, subWords2, false, false);
